@@ -36,11 +36,13 @@ public class AudioDownloaderTests
     [Fact]
     public void MissingFileLogsTheErrorAndRemovesTheObject()
     {
+        TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         AudioDownloader.PlayAudioFromUrl(tone + ".missing", Vector3.zero);
         GameObject sfx = GameObject.Find("sfxthingy");
         Engine.Step();
+        Console.SetOut(console);
         Assert.Contains("Error downloading audio: ", log.ToString());
         Assert.True(sfx == null);
     }
