@@ -35,8 +35,11 @@ namespace VoidPaid.Classes
             // Create a new LineRenderer
             if (lineRenderer == null)
             {
-                lineMaterial = new Material(Shader.Find("GUI/Text Shader"));
-                lineMaterial.color = new Color(0.2f, 0f, 0.5f);
+                if (lineMaterial == null)
+                {
+                    lineMaterial = new Material(Shader.Find("GUI/Text Shader"));
+                    lineMaterial.color = new Color(0.2f, 0f, 0.5f);
+                }
                 GameObject lineObject = new GameObject("CurvyLine");
                 lineRenderer = lineObject.AddComponent<LineRenderer>();
                 lineRenderer.material = lineMaterial;

@@ -57,8 +57,10 @@ public class GunLibTests
         Assert.Null(pointer.GetComponent<Collider>());
         Near(right.position, Line().GetPosition(0));
         Near(info.hitInfo.point, Line().GetPosition(19));
+        Material material = Line().material;
 
         info = Frame(true, 1f);
+        Assert.Same(material, Line().material);
         Assert.True(pointer == null);
         Assert.True(info.triggerPressed);
         Assert.Same(rig, info.LockedOnRig);
