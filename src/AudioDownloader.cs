@@ -13,7 +13,7 @@ namespace VoidPaid.Classes
     /// </summary>
     public class AudioDownloader : MonoBehaviour
     {
-        private AudioSource sigma = null;
+        private AudioSource source = null;
         public static AudioSource src;
         public AudioClip getAudioClip = null;
         public static void PlayAudioFromUrl(string url, Vector3 position,float volume = 1f)
@@ -83,7 +83,7 @@ namespace VoidPaid.Classes
                 {
                     // The source is built once per component and reused. Volume is set again
                     // before each play.
-                    if (sigma == null)
+                    if (source == null)
                     {
                         AudioClip audioClip = DownloadHandlerAudioClip.GetContent(webRequest);
                         AudioSource audioSource = audioObj.AddComponent<AudioSource>();
@@ -91,12 +91,12 @@ namespace VoidPaid.Classes
                         audioSource.spatialBlend = 1;
                         audioSource.dopplerLevel = 0;
                         audioSource.clip = audioClip;
-                        sigma = audioSource;
+                        source = audioSource;
                     }
-                    sigma.volume = volumePlay;
-                    sigma.Play();
+                    source.volume = volumePlay;
+                    source.Play();
                     // Waits the clip's length, then removes the object along with its source.
-                    yield return new WaitForSeconds(sigma.clip.length);
+                    yield return new WaitForSeconds(source.clip.length);
                     Destroy(audioObj);
                 }
             }
